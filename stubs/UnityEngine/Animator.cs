@@ -69,21 +69,30 @@ namespace UnityEngine
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
         {
-            float length = current != null ? current.length : 0f;
-            return new AnimatorStateInfo { normalizedTime = length > 0f ? time / length : 1f };
+            var state = Current;
+            return new AnimatorStateInfo { normalizedTime = state == null || state.length <= 0f ? 1f : time / state.length };
+        }
+
+        /// The state it is in: the first one until it is told otherwise.
+        private State Current
+        {
+            get
+            {
+                if (current == null && states.Count > 0)
+                {
+                    Play(states[0].name);
+                }
+                return current;
+            }
         }
 
         internal void Tick(float deltaTime)
         {
-            if (current == null)
+            var state = Current;
+            if (state == null)
             {
-                if (states.Count == 0)
-                {
-                    return;
-                }
-                Play(states[0].name);
+                return;
             }
-            var state = current;
             time += deltaTime;
             var events = state.events.OrderBy(e => e.time).ToList();
             while (current == state && nextEvent < events.Count && events[nextEvent].time <= time + 1e-4f)

@@ -3,7 +3,7 @@
 /// </summary>
 public class DialogBuilder
 {
-	private string titleText;
+	private string titleText = string.Empty;
 
 	private string message = string.Empty;
 
