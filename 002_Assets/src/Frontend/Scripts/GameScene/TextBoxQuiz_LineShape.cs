@@ -26,6 +26,8 @@ public class TextBoxQuiz_LineShape : QuizBase
 
         SetHintText(hintText);
 
+        textBox.OnClosedKeyboardEvent = OnClosedKeyboard;
+
         judgeButton.ButtonPressedEvent += OnPressedJudgeButton;
     }
 
