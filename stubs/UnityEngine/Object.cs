@@ -16,12 +16,7 @@ namespace UnityEngine
         /// Copies a GameObject with its children and components (see Player.Clone).
         public static Object Instantiate(Object original)
         {
-            var gameObject = original as GameObject;
-            if (gameObject == null)
-            {
-                gameObject = ((Component)original).gameObject;
-            }
-            return Player.Clone(gameObject);
+            return Player.Clone((GameObject)original);
         }
 
         /// Removes a GameObject with its children, or a component, at the end of the frame.
