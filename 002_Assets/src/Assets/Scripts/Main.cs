@@ -48,9 +48,9 @@ public static class GameMain {
 		versionCheck.AddComponent<NorvetroVersionCheck>();
 
 		// フェード.
-		var fadeController = Create("FadeController", Create("FadeManager", scene)).AddComponent<FadeController>();
-		fadeController.transform.parent.gameObject.AddComponent<FadeManager>();
-		Set(fadeController.transform.parent.GetComponent<FadeManager>(), "fadeController", fadeController);
+		var fadeManager = Create("FadeManager", scene).AddComponent<FadeManager>();
+		var fadeController = Create("FadeController", fadeManager.gameObject).AddComponent<FadeController>();
+		Set(fadeManager, "fadeController", fadeController);
 		var fadeSprite = Create("FadeSprite", fadeController.gameObject);
 		fadeSprite.AddComponent<tk2dSprite>().SetSprite("fade");
 		fadeSprite.AddComponent<tk2dSpriteColor>();
@@ -65,7 +65,7 @@ public static class GameMain {
 		Set(dialogManager, "dialogPrefab", CreateDialog("Dialog", prefabs));
 		Set(dialogManager, "dialogOneLinePrefab", CreateDialog("DialogOneLine", prefabs));
 		Set(dialogManager, "dialogThreeLinePrefab", CreateDialog("DialogThreeLine", prefabs));
-		Set(dialogManager, "shieldCollider", Create("Shield", dialogManager.gameObject, -5f).AddComponent<BoxCollider>());
+		Set(dialogManager, "shieldCollider", Shield(dialogManager.gameObject, -5f));
 
 		// シーン.
 		var sceneManager = Create("SceneManager", scene).AddComponent<SceneManager>();
@@ -131,7 +131,7 @@ public static class GameMain {
 		Set(game, "startEffectParent", Create("StartEffectParent", game.gameObject, -2f));
 		Set(game, "hintButton", Button("HintButton", game.gameObject, "hint_button"));
 		Set(game, "titleButton", Button("TitleButton", game.gameObject, "title_button"));
-		Set(game, "shieldCollider", Create("Shield", game.gameObject, -1f).AddComponent<BoxCollider>());
+		Set(game, "shieldCollider", Shield(game.gameObject, -1f));
 		Set(game, "startEffectPrefab", CreateEffect("StartEffect", prefabs, 1f));
 		Set(game, "quizPrefabs", new GameObject[] {
 			CreateToggleQuiz<ToggleButtonQuiz_Sea>(prefabs, new[] { "fish", "dog", "octopus", "cat", "tree", "crab", "whale", "car", "bird", "flower", "starfish", "house" }),
@@ -240,7 +240,7 @@ public static class GameMain {
 		var quiz = Create("TagGameQuiz", prefabs).AddComponent<TagGameQuiz>();
 		Set(quiz, "resetButton", Button("ResetButton", quiz.gameObject, "reset_button"));
 		Set(quiz, "howToPlayButton", Button("HowToPlayButton", quiz.gameObject, "how_to_play_button"));
-		Set(quiz, "shieldCollider", Create("Shield", quiz.gameObject, -1f).AddComponent<BoxCollider>());
+		Set(quiz, "shieldCollider", Shield(quiz.gameObject, -1f));
 		var panels = new TagGameFloorPanel[panelPositions.Length];
 		for (int i = 0; i < panels.Length; ++i) {
 			var panel = Create("Panel" + i, quiz.gameObject);
@@ -285,7 +285,7 @@ public static class GameMain {
 			gauge.GetComponent<tk2dSprite>().SetSprite("water");
 			Set(quiz, waterName, water.AddComponent<LerpedGauge>());
 		}
-		Set(quiz, "shieldCollider", Create("Shield", quiz.gameObject, -1f).AddComponent<BoxCollider>());
+		Set(quiz, "shieldCollider", Shield(quiz.gameObject, -1f));
 		return quiz.gameObject;
 	}
 
@@ -301,6 +301,13 @@ public static class GameMain {
 		obj.AddComponent<tk2dSprite>().SetSprite(spriteName);
 		obj.AddComponent<BoxCollider>();
 		return obj.AddComponent<tk2dButton>();
+	}
+
+	/// <summary>
+	/// 後ろへの入力を受け付けなくするコライダ.
+	/// </summary>
+	private static BoxCollider Shield(GameObject parent, float z) {
+		return Create("Shield", parent, z).AddComponent<BoxCollider>();
 	}
 
 	private static tk2dTextMesh Text(string name, GameObject parent) {
