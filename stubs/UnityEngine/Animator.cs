@@ -20,12 +20,14 @@ namespace UnityEngine
             public float length;
             public string trigger;
             public string next;
+            /// In order of time.
             public readonly List<Event> events = new List<Event>();
 
             /// Adds an event called when the state's time passes time.
             public State AddEvent(float time, string functionName, string stringParameter = null)
             {
-                events.Add(new Event { time = time, functionName = functionName, stringParameter = stringParameter });
+                int index = events.FindLastIndex(e => e.time <= time) + 1;
+                events.Insert(index, new Event { time = time, functionName = functionName, stringParameter = stringParameter });
                 return this;
             }
         }
@@ -94,7 +96,7 @@ namespace UnityEngine
                 return;
             }
             time += deltaTime;
-            var events = state.events.OrderBy(e => e.time).ToList();
+            var events = state.events;
             while (current == state && nextEvent < events.Count && events[nextEvent].time <= time + 1e-4f)
             {
                 var animationEvent = events[nextEvent++];

@@ -19,7 +19,7 @@ namespace UnityEngine
         internal static double clock;
         internal static int frame;
 
-        private static readonly Dictionary<string, MethodInfo> messages = new Dictionary<string, MethodInfo>();
+        private static readonly Dictionary<(Type, string, int), MethodInfo> messages = new Dictionary<(Type, string, int), MethodInfo>();
 
         internal static int FrameRate
         {
@@ -103,10 +103,13 @@ namespace UnityEngine
             tk2dButton button = null;
             foreach (var gameObject in objects)
             {
-                if (gameObject.name == buttonName && gameObject.activeInHierarchy && gameObject.GetComponent<tk2dButton>() != null)
+                if (gameObject.name == buttonName && gameObject.activeInHierarchy)
                 {
                     button = gameObject.GetComponent<tk2dButton>();
-                    break;
+                    if (button != null)
+                    {
+                        break;
+                    }
                 }
             }
             if (button == null)
@@ -462,7 +465,7 @@ namespace UnityEngine
 
         private static MethodInfo Find(Type type, string message, int parameters)
         {
-            string key = type.FullName + ":" + message + ":" + parameters;
+            var key = (type, message, parameters);
             MethodInfo found;
             if (messages.TryGetValue(key, out found))
             {
