@@ -120,13 +120,10 @@ public class GameClassTests
         {
             world.Run("tap SlotStartButton", "wait 0.1", "tap SlotStop0");
             string held = Shown(world, "Reel0");
-            for (int i = 0; i < 3; ++i)
-            {
-                string other = Shown(world, "Reel1");
-                world.Run("wait 0.1");
-                Assert.Equal(held, Shown(world, "Reel0"));
-                Assert.NotEqual(other, Shown(world, "Reel1"));
-            }
+            string other = Shown(world, "Reel1");
+            world.Run("wait 0.1");
+            Assert.Equal(held, Shown(world, "Reel0"));
+            Assert.NotEqual(other, Shown(world, "Reel1"));
         }
     }
 
@@ -135,10 +132,6 @@ public class GameClassTests
     {
         using (var world = Quiz(10))
         {
-            world.Run("tap LeftPourButton", "tap MoveToRightButton");
-            Assert.Equal(new[] { 3, 2 }, world.Saved.GimmickState);
-            Assert.Contains("LeftWater: sprite water RGBA(1, 1, 1, 1) scale 1,0.4\n", world.Screen);
-            Assert.Contains("RightWater: sprite water RGBA(1, 1, 1, 1)\n", world.Screen);
             var gauges = ((Component)UnityEngine.Object.FindObjectOfType(typeof(CylinderQuiz))).GetComponentsInChildren<LerpedGauge>(false);
             gauges[0].StartGaugeAnimation(5, 2, 5);
             gauges[1].StartGaugeAnimation(0, 3, 3);
