@@ -17,12 +17,16 @@ public class HelperPartTests
             var se = Source(sound, "SE_PM_003");
             Assert.Equal(0.2f, bgm.volume);
             sound.BGMEnabled = false;
-            Assert.DoesNotContain("play", world.Run("wait 1"));
+            Assert.Equal("stop BGM_PM_14\n", world.Run("wait 1"));
             Assert.Equal(0f, bgm.volume);
             sound.BGMEnabled = true;
-            Assert.Contains("play BGMPlayer", world.Run("wait 1"));
+            Assert.Equal("play BGM_PM_14\n", world.Run("wait 1"));
             Assert.Equal(0.2f, bgm.volume);
-            Assert.Equal(SoundManager.eBGMTable.BGM_PM_14, sound.PlayingBGM);
+            sound.PlayBGM(SoundManager.eBGMTable.BGM_PM_12);
+            Player.RunSeconds(0.25f);
+            Assert.InRange(bgm.volume, 0.05f, 0.15f);
+            Assert.Equal("stop BGM_PM_14\nplay BGM_PM_12\n", world.Run("wait 1"));
+            Assert.Equal(SoundManager.eBGMTable.BGM_PM_12, sound.PlayingBGM);
             sound.SEEnabled = false;
             sound.PlaySE(SoundManager.eSETable.SE_PM_003);
             Assert.Equal(0f, se.volume);
@@ -33,6 +37,7 @@ public class HelperPartTests
             sound.StopSE(SoundManager.eSETable.SE_PM_003);
             Assert.Equal(0f, se.volume);
             sound.PlayBGM(new GameObject("Download").AddComponent<AudioSource>());
+            world.Run("wait 1");
             Assert.Equal(SoundManager.eBGMTable.BGM_Download, sound.PlayingBGM);
             Assert.Equal(SoundManager.eBGMTable.BGM_PM_02, SoundManager.GetGameBGMId(0));
             Assert.Equal(SoundManager.eBGMTable.BGM_PM_03, SoundManager.GetGameBGMId(1));

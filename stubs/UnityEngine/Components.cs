@@ -1,5 +1,5 @@
 // Stand-in for Unity's AudioSource, Camera, Collider and BoxCollider: the members this project calls.
-// AudioSource.Play prints "play <its GameObject's name>" in place of sound.
+// AudioSource.Play prints "play <its clip's name>" in place of sound (nothing without a clip), Stop "stop <its clip's name>" if it was playing.
 namespace UnityEngine
 {
     public class AudioSource : Behaviour
@@ -8,13 +8,24 @@ namespace UnityEngine
         public bool loop;
         public float volume = 1f;
 
+        private bool playing;
+
         public void Play()
         {
-            System.Console.WriteLine("play " + gameObject.name);
+            if (clip != null)
+            {
+                playing = true;
+                System.Console.WriteLine("play " + clip.name);
+            }
         }
 
         public void Stop()
         {
+            if (playing)
+            {
+                playing = false;
+                System.Console.WriteLine("stop " + clip.name);
+            }
         }
     }
 

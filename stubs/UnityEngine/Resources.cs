@@ -1,5 +1,5 @@
 // Stand-in for Unity's Resources, TextAsset and AudioClip: Load reads the Resources folder copied beside the program.
-// A text file of that name (any extension) gives a TextAsset; anything else gives null (no sounds or art ship here).
+// A sound file of that name (.wav) gives an AudioClip named as the file, any other file a TextAsset; no file gives null.
 using System.IO;
 using System.Linq;
 
@@ -33,10 +33,6 @@ namespace UnityEngine
 
         public static Object Load(string path, System.Type systemTypeInstance)
         {
-            if (!systemTypeInstance.IsAssignableFrom(typeof(TextAsset)))
-            {
-                return null;
-            }
             string folder = Path.Combine(System.AppContext.BaseDirectory, "Resources", Path.GetDirectoryName(path) ?? string.Empty);
             if (!Directory.Exists(folder))
             {
@@ -47,7 +43,9 @@ namespace UnityEngine
             {
                 return null;
             }
-            return new TextAsset { name = Path.GetFileName(path), content = File.ReadAllBytes(file) };
+            Object loaded = Path.GetExtension(file) == ".wav" ? new AudioClip() : new TextAsset { content = File.ReadAllBytes(file) };
+            loaded.name = Path.GetFileName(path);
+            return systemTypeInstance.IsInstanceOfType(loaded) ? loaded : null;
         }
 
         public static ResourceRequest LoadAsync<T>(string path) where T : Object

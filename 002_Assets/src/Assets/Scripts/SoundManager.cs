@@ -150,8 +150,9 @@ public class SoundManager : AbstractManager<SoundManager> {
 			bgmEnabled = value;
 			if (bgmSource != null) {
 				if (bgmEnabled) {
-					PlayBGM(playingBGM);
+					PlayBGM(stoppedBGM);
 				} else {
+					stoppedBGM = playingBGM;
 					StopBGM();
 				}
 			}
@@ -161,6 +162,11 @@ public class SoundManager : AbstractManager<SoundManager> {
 	/// BGMのON/OFF.
 	/// </summary>
 	private bool bgmEnabled = true;
+
+	/// <summary>
+	/// BGMをOFFにした時に再生していたBGM.
+	/// </summary>
+	private eBGMTable stoppedBGM;
 
 	/// <summary>
 	/// SEのON/OFF.
