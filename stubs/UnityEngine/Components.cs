@@ -34,16 +34,9 @@ namespace UnityEngine
         public float depth;
     }
 
-    public class Collider : Component
+    /// Its enabled flag is Behaviour's.
+    public class Collider : Behaviour
     {
-        [SerializeField]
-        private bool m_Enabled = true;
-
-        public bool enabled
-        {
-            get { return m_Enabled; }
-            set { m_Enabled = value; }
-        }
     }
 
     public class BoxCollider : Collider
