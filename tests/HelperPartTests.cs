@@ -27,6 +27,11 @@ public class HelperPartTests
             Assert.InRange(bgm.volume, 0.05f, 0.15f);
             Assert.Equal("stop BGM_PM_14\nplay BGM_PM_12\n", world.Run("wait 1"));
             Assert.Equal(SoundManager.eBGMTable.BGM_PM_12, sound.PlayingBGM);
+            sound.BGMEnabled = true;
+            Assert.Equal("", world.Run("wait 1"));
+            sound.StopBGM();
+            sound.PlayBGM(SoundManager.eBGMTable.BGM_PM_12);
+            Assert.Equal("play BGM_PM_12\n", world.Run("wait 1"));
             sound.SEEnabled = false;
             sound.PlaySE(SoundManager.eSETable.SE_PM_003);
             Assert.Equal(0f, se.volume);
@@ -36,9 +41,21 @@ public class HelperPartTests
             Assert.Equal(0.5f, se.volume);
             sound.StopSE(SoundManager.eSETable.SE_PM_003);
             Assert.Equal(0f, se.volume);
-            sound.PlayBGM(new GameObject("Download").AddComponent<AudioSource>());
-            world.Run("wait 1");
+            var download = new GameObject("Download").AddComponent<AudioSource>();
+            download.clip = new AudioClip { name = "Download" };
+            sound.PlayBGM(download);
+            Assert.Equal("stop BGM_PM_12\nplay Download\n", world.Run("wait 1"));
             Assert.Equal(SoundManager.eBGMTable.BGM_Download, sound.PlayingBGM);
+            sound.BGMEnabled = false;
+            world.Run("wait 1");
+            sound.BGMEnabled = true;
+            world.Run("wait 1");
+            Assert.Same(download.clip, bgm.clip);
+            Assert.Equal(0.2f, bgm.volume);
+            sound.StopBGM();
+            Assert.Equal("stop Download\n", world.Run("wait 1"));
+            sound.PlayBGM(download);
+            Assert.Equal(0.2f, bgm.volume);
             Assert.Equal(SoundManager.eBGMTable.BGM_PM_02, SoundManager.GetGameBGMId(0));
             Assert.Equal(SoundManager.eBGMTable.BGM_PM_03, SoundManager.GetGameBGMId(1));
         }

@@ -2,6 +2,8 @@
 // Messages (Awake, Start, Update, ...) are found by name and sent by the Player.
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
 
 namespace UnityEngine
 {
@@ -80,9 +82,22 @@ namespace UnityEngine
             return coroutine;
         }
 
-        /// Stops coroutines started by name; this project starts none by name, so there is none to stop.
+        /// Runs the routine that this behaviour's method of that name returns, as StartCoroutine(routine) does.
+        public Coroutine StartCoroutine(string methodName)
+        {
+            var method = GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+            var coroutine = StartCoroutine((IEnumerator)method.Invoke(this, null));
+            coroutine.methodName = methodName;
+            return coroutine;
+        }
+
+        /// Stops this behaviour's coroutines that were started by that name.
         public void StopCoroutine(string methodName)
         {
+            foreach (var coroutine in Player.coroutines.Where(c => c.owner == this && c.methodName == methodName))
+            {
+                coroutine.done = true;
+            }
         }
     }
 

@@ -14,6 +14,7 @@ namespace UnityEngine
         internal bool done;
         internal int steppedFrame;
         internal double resumeAt;
+        internal string methodName;
 
         internal Coroutine(MonoBehaviour owner, IEnumerator routine)
         {

@@ -147,10 +147,18 @@ public class SoundManager : AbstractManager<SoundManager> {
 	public bool BGMEnabled {
 		get { return bgmEnabled; }
 		set { 
+			if (bgmEnabled == value) {
+				return;
+			}
 			bgmEnabled = value;
 			if (bgmSource != null) {
 				if (bgmEnabled) {
-					PlayBGM(stoppedBGM);
+					if (stoppedBGM == eBGMTable.BGM_Download) {
+						StopCoroutine("BGMFadeOut");
+						Play(bgmSource.clip, stoppedBGM);
+					} else if (stoppedBGM != eBGMTable.None) {
+						PlayBGM(stoppedBGM);
+					}
 				} else {
 					stoppedBGM = playingBGM;
 					StopBGM();
@@ -366,7 +374,7 @@ public class SoundManager : AbstractManager<SoundManager> {
 	/// </summary>
 	public void StopBGM() {
 		if (bgmSource != null) {
-			StartCoroutine(BGMFadeOut());
+			StartCoroutine("BGMFadeOut");
 		}
 	}
 	
@@ -423,8 +431,8 @@ public class SoundManager : AbstractManager<SoundManager> {
 		bgmSource.Stop();
 		if ((bgmSource.clip != null) && (playingBGM != eBGMTable.BGM_Download)) {
 			Resources.UnloadAsset(bgmSource.clip);
-			playingBGM = eBGMTable.None;
 		}
+		playingBGM = eBGMTable.None;
 	}
 	
 	/// <summary>

@@ -94,6 +94,8 @@ public class PictureMatchingQuiz : QuizBase
     /// <param name="button"></param>
     private void OnPressedJudgeButton(tk2dButton button)
     {
+        isClear = false;
+
         var values = new bool[spriteSlideButtons.Length];
 
         for (var i = 0; i < spriteSlideButtons.Length; ++i)

@@ -127,6 +127,8 @@ public class SlotQuiz : QuizBase
     /// <param name="button"></param>
     private void OnPressedJudgeButton(tk2dButton button)
     {
+        isClear = false;
+
         var values = new bool[dials.Length];
 
         for (int i = 0; i < dials.Length; ++i)

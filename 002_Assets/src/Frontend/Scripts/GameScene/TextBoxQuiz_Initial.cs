@@ -63,6 +63,8 @@ public class TextBoxQuiz_Initial : QuizBase
     /// <param name="button"></param>
     private void OnPressedJudgeButton(tk2dButton button)
     {
+        isClear = false;
+
         var values = new bool[textBoxes.Length];
 
         for (int i = 0; i < textBoxes.Length; ++i)

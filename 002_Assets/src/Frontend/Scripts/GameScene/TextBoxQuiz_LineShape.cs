@@ -50,6 +50,8 @@ public class TextBoxQuiz_LineShape : QuizBase
     /// <param name="button"></param>
     private void OnPressedJudgeButton(tk2dButton button)
     {
+        isClear = false;
+
         if (answers.Contains(textBox.InputText))
         {
             isClear = true;
