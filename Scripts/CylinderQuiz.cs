@@ -55,7 +55,7 @@ public abstract class QuizBase : MonoBehaviour
         builder.SetMessage(hintTexts[index]);
         builder.SetPositiveButton(LocalizedTextManager.GetLocalizedText("POSITIVE_TEXT_MORE_HINT"), OnPressedMoreHintButtonEvent);
         builder.SetNegativeButton(LocalizedTextManager.GetLocalizedText("NEGATIVE_TEXT_RETURN"), null);
-        AbstractManager<DialogManager>.GetInstance().ShowDialog(builder);
+        DialogManager.GetInstance().ShowDialog(builder);
     }
 
     protected abstract void SaveGimmickState();
@@ -115,7 +115,7 @@ public class CylinderQuiz : QuizBase
         leftGaugeController.SetGaugeValue(0, 500);
         rightGaugeController.SetGaugeValue(0, 300);
 
-        SetGimmickState(AbstractManager<PlayerManager>.GetInstance().PlayerModel.GimmickState);
+        SetGimmickState(PlayerManager.GetInstance().PlayerModel.GimmickState);
 
         shieldCollider.enabled = false;
     }
@@ -123,7 +123,7 @@ public class CylinderQuiz : QuizBase
     #region Button Events
     private void OnPressedLeftPourButton(tk2dButton button)
     {
-        AbstractManager<SoundManager>.GetInstance().PlayDecide();
+        SoundManager.GetInstance().PlayDecide();
         if (leftWater.IsAnimated || rightWater.IsAnimated)
         {
             return;
@@ -138,7 +138,7 @@ public class CylinderQuiz : QuizBase
 
     private void OnPressedRightPourButton(tk2dButton button)
     {
-        AbstractManager<SoundManager>.GetInstance().PlayDecide();
+        SoundManager.GetInstance().PlayDecide();
         if (leftWater.IsAnimated || rightWater.IsAnimated)
         {
             return;
@@ -153,7 +153,7 @@ public class CylinderQuiz : QuizBase
 
     private void OnPressedLeftDrainButton(tk2dButton button)
     {
-        AbstractManager<SoundManager>.GetInstance().PlayDecide();
+        SoundManager.GetInstance().PlayDecide();
         if (leftWater.IsAnimated || rightWater.IsAnimated)
         {
             return;
@@ -168,7 +168,7 @@ public class CylinderQuiz : QuizBase
 
     private void OnPressedRightDrainButton(tk2dButton button)
     {
-        AbstractManager<SoundManager>.GetInstance().PlayDecide();
+        SoundManager.GetInstance().PlayDecide();
         if (leftWater.IsAnimated || rightWater.IsAnimated)
         {
             return;
@@ -183,7 +183,7 @@ public class CylinderQuiz : QuizBase
 
     private void OnPressedMoveToLeftButton(tk2dButton button)
     {
-        AbstractManager<SoundManager>.GetInstance().PlayDecide();
+        SoundManager.GetInstance().PlayDecide();
         if (currentLeftAmount == LeftMaxAmount)
         {
             return;
@@ -224,7 +224,7 @@ public class CylinderQuiz : QuizBase
 
     private void OnPressedMoveToRightButton(tk2dButton button)
     {
-        AbstractManager<SoundManager>.GetInstance().PlayDecide();
+        SoundManager.GetInstance().PlayDecide();
         if (currentRightAmount == RightMaxAmount)
         {
             return;
@@ -285,8 +285,8 @@ public class CylinderQuiz : QuizBase
         state.Add(currentRightAmount);
         state.Add(currentLeftAmount);
 
-        AbstractManager<PlayerManager>.GetInstance().PlayerModel.GimmickState = state;
-        AbstractManager<PlayerManager>.GetInstance().Save();
+        PlayerManager.GetInstance().PlayerModel.GimmickState = state;
+        PlayerManager.GetInstance().Save();
     }
 
     protected override void SetGimmickState(List<int> gimmickState)
@@ -311,7 +311,7 @@ public class CylinderQuiz : QuizBase
         }
         if (isClear)
         {
-            AbstractManager<SoundManager>.GetInstance().PlaySE(SoundManager.eSETable.SE1207, false);
+            SoundManager.GetInstance().PlaySE(SoundManager.eSETable.SE1207);
 
             if (OnClearQuizEvent != null)
             {

@@ -30,7 +30,7 @@ public class DialQuiz : QuizBase
 
         judgeButton.ButtonPressedEvent += OnPressedJudgeButton;
 
-        SetGimmickState(AbstractManager<PlayerManager>.GetInstance().PlayerModel.GimmickState);
+        SetGimmickState(PlayerManager.GetInstance().PlayerModel.GimmickState);
 
         answer = new int[] { 7, 7, 3, 4, 5 };
     }
@@ -48,8 +48,8 @@ public class DialQuiz : QuizBase
             state.Add(dials[i].Number);
         }
 
-        AbstractManager<PlayerManager>.GetInstance().PlayerModel.GimmickState = state;
-        AbstractManager<PlayerManager>.GetInstance().Save();
+        PlayerManager.GetInstance().PlayerModel.GimmickState = state;
+        PlayerManager.GetInstance().Save();
     }
 
     protected override void SetGimmickState(List<int> gimmickState)
@@ -85,7 +85,7 @@ public class DialQuiz : QuizBase
 
         if (isClear)
         {
-            AbstractManager<SoundManager>.GetInstance().PlaySE(SoundManager.eSETable.SE1207, false);
+            SoundManager.GetInstance().PlaySE(SoundManager.eSETable.SE1207);
 
             if (OnClearQuizEvent != null)
             {
@@ -95,7 +95,7 @@ public class DialQuiz : QuizBase
         }
         else
         {
-            AbstractManager<SoundManager>.GetInstance().PlayCancel();
+            SoundManager.GetInstance().PlayCancel();
         }
     }
 }

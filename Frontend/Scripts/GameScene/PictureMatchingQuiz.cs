@@ -41,7 +41,7 @@ public class PictureMatchingQuiz : QuizBase
             spriteSlideButton.SetSprite(0);
         }
 
-        SetGimmickState(AbstractManager<PlayerManager>.GetInstance().PlayerModel.GimmickState);
+        SetGimmickState(PlayerManager.GetInstance().PlayerModel.GimmickState);
 
         answers = new eSpriteTypes[9];
         answers[0] = eSpriteTypes.Fish;
@@ -71,8 +71,8 @@ public class PictureMatchingQuiz : QuizBase
             gimmickState.Add(spriteSlideButtons[i].ActiveSpriteIndex);
         }
 
-        AbstractManager<PlayerManager>.GetInstance().PlayerModel.GimmickState = gimmickState;
-        AbstractManager<PlayerManager>.GetInstance().Save();
+        PlayerManager.GetInstance().PlayerModel.GimmickState = gimmickState;
+        PlayerManager.GetInstance().Save();
     }
 
     protected override void SetGimmickState(List<int> gimmickState)
@@ -113,7 +113,7 @@ public class PictureMatchingQuiz : QuizBase
 
         if (isClear)
         {
-            AbstractManager<SoundManager>.GetInstance().PlaySE(SoundManager.eSETable.SE1207, false);
+            SoundManager.GetInstance().PlaySE(SoundManager.eSETable.SE1207);
 
             if (OnClearQuizEvent != null)
             {
@@ -123,7 +123,7 @@ public class PictureMatchingQuiz : QuizBase
         }
         else
         {
-            AbstractManager<SoundManager>.GetInstance().PlayCancel();
+            SoundManager.GetInstance().PlayCancel();
         }
     }
 }

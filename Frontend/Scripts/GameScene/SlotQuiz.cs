@@ -44,7 +44,7 @@ public class SlotQuiz : QuizBase
         }
         judgeButton.ButtonPressedEvent += OnPressedJudgeButton;
 
-        SetGimmickState(AbstractManager<PlayerManager>.GetInstance().PlayerModel.GimmickState);
+        SetGimmickState(PlayerManager.GetInstance().PlayerModel.GimmickState);
 
         int[] defaultNumbers = new int[5] { 1, 3, 0, 2, 4 };
         for (int i = 0; i < reels.Length; ++i)
@@ -66,7 +66,7 @@ public class SlotQuiz : QuizBase
     /// <param name="button"></param>
     private void OnPressedSlotStartButton(tk2dButton button)
     {
-        AbstractManager<SoundManager>.GetInstance().PlayDecide();
+        SoundManager.GetInstance().PlayDecide();
 
         foreach (var reel in reels)
         {
@@ -80,7 +80,7 @@ public class SlotQuiz : QuizBase
     /// <param name="button"></param>
     private void OnPressedSlotStopButton(tk2dButton button)
     {
-        AbstractManager<SoundManager>.GetInstance().PlaySE(SoundManager.eSETable.SE1020, false);
+        SoundManager.GetInstance().PlaySE(SoundManager.eSETable.SE1020);
 
         int index = System.Array.IndexOf(slotStopButtons, button);
 
@@ -104,8 +104,8 @@ public class SlotQuiz : QuizBase
             gimmickState.Add(dials[i].Number);
         }
 
-        AbstractManager<PlayerManager>.GetInstance().PlayerModel.GimmickState = gimmickState;
-        AbstractManager<PlayerManager>.GetInstance().Save();
+        PlayerManager.GetInstance().PlayerModel.GimmickState = gimmickState;
+        PlayerManager.GetInstance().Save();
     }
 
     protected override void SetGimmickState(List<int> gimmickState)
@@ -146,7 +146,7 @@ public class SlotQuiz : QuizBase
 
         if (isClear)
         {
-            AbstractManager<SoundManager>.GetInstance().PlaySE(SoundManager.eSETable.SE1207, false);
+            SoundManager.GetInstance().PlaySE(SoundManager.eSETable.SE1207);
 
             if (OnClearQuizEvent != null)
             {
@@ -156,7 +156,7 @@ public class SlotQuiz : QuizBase
         }
         else
         {
-            AbstractManager<SoundManager>.GetInstance().PlayCancel();
+            SoundManager.GetInstance().PlayCancel();
         }
     }
 }

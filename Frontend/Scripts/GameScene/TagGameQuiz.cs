@@ -78,7 +78,7 @@ public class TagGameQuiz : QuizBase
 
         Reset();
 
-        SetGimmickState(AbstractManager<PlayerManager>.GetInstance().PlayerModel.GimmickState);
+        SetGimmickState(PlayerManager.GetInstance().PlayerModel.GimmickState);
 
         DisablePanelEffect();
         EnablePanelEffect();
@@ -92,7 +92,7 @@ public class TagGameQuiz : QuizBase
     /// <param name="button"></param>
     private void OnPressedResetButton(tk2dButton button)
     {
-        AbstractManager<SoundManager>.GetInstance().PlayCancel();
+        SoundManager.GetInstance().PlayCancel();
 
         Reset();
 
@@ -145,7 +145,7 @@ public class TagGameQuiz : QuizBase
     /// <param name="button"></param>
     private void OnPressedHowToPlayButton(tk2dButton button)
     {
-        AbstractManager<SoundManager>.GetInstance().PlayDecide();
+        SoundManager.GetInstance().PlayDecide();
 
         ShowHowToPlayDialog();
     }
@@ -161,7 +161,7 @@ public class TagGameQuiz : QuizBase
         builder.SetMessage(LocalizedTextManager.GetLocalizedText("HOW_TO_PLAY_TEXT_TAG_GAME_QUIZ"));
         builder.SetPositiveButton(LocalizedTextManager.GetLocalizedText("POSITIVE_TEXT_OK"), null);
 
-        AbstractManager<DialogManager>.GetInstance().ShowDialog(builder);
+        DialogManager.GetInstance().ShowDialog(builder);
     }
 
     /// <summary>
@@ -203,8 +203,8 @@ public class TagGameQuiz : QuizBase
         gimmickState.Add(isRescueMermaid ? 1 : 0); // 人魚が救出されているかどうか
         gimmickState.Add(isPlayerTurn ? 1 : 0); // 自分のターンかどうか
 
-        AbstractManager<PlayerManager>.GetInstance().PlayerModel.GimmickState = gimmickState;
-        AbstractManager<PlayerManager>.GetInstance().Save();
+        PlayerManager.GetInstance().PlayerModel.GimmickState = gimmickState;
+        PlayerManager.GetInstance().Save();
     }
 
     protected override void SetGimmickState(List<int> gimmickState)

@@ -83,7 +83,7 @@ public class TextBoxQuiz_Initial : QuizBase
 
         if (isClear)
         {
-            AbstractManager<SoundManager>.GetInstance().PlaySE(SoundManager.eSETable.SE1207, false);
+            SoundManager.GetInstance().PlaySE(SoundManager.eSETable.SE1207);
 
             if (OnClearQuizEvent != null)
             {
@@ -93,7 +93,7 @@ public class TextBoxQuiz_Initial : QuizBase
         }
         else
         {
-            AbstractManager<SoundManager>.GetInstance().PlayCancel();
+            SoundManager.GetInstance().PlayCancel();
         }
     }
 }

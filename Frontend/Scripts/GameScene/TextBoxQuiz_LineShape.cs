@@ -59,7 +59,7 @@ public class TextBoxQuiz_LineShape : QuizBase
 
         if (isClear)
         {
-            AbstractManager<SoundManager>.GetInstance().PlaySE(SoundManager.eSETable.SE1207, false);
+            SoundManager.GetInstance().PlaySE(SoundManager.eSETable.SE1207);
 
             if (OnClearQuizEvent != null)
             {
@@ -69,7 +69,7 @@ public class TextBoxQuiz_LineShape : QuizBase
         }
         else
         {
-            AbstractManager<SoundManager>.GetInstance().PlayCancel();
+            SoundManager.GetInstance().PlayCancel();
         }
     }
 }

@@ -61,7 +61,7 @@ public class TextBoxQuiz_Pachimon : QuizBase
 
         if (isClear)
         {
-            AbstractManager<SoundManager>.GetInstance().PlaySE(SoundManager.eSETable.SE1207, false);
+            SoundManager.GetInstance().PlaySE(SoundManager.eSETable.SE1207);
 
             if (OnClearQuizEvent != null)
             {
@@ -71,7 +71,7 @@ public class TextBoxQuiz_Pachimon : QuizBase
         }
         else
         {
-            AbstractManager<SoundManager>.GetInstance().PlayCancel();
+            SoundManager.GetInstance().PlayCancel();
         }
     }
 }

@@ -38,7 +38,7 @@ public class ToggleButtonQuiz_FishRadical : QuizBase
 
         judgeButton.ButtonPressedEvent += OnPressedJudgeButton;
 
-        SetGimmickState(AbstractManager<PlayerManager>.GetInstance().PlayerModel.GimmickState);
+        SetGimmickState(PlayerManager.GetInstance().PlayerModel.GimmickState);
     }
 
     private void OnChangeToggle()
@@ -55,8 +55,8 @@ public class ToggleButtonQuiz_FishRadical : QuizBase
             gimmickState.Add(toggleButtons[i].IsOn ? 1 : 0);
         }
 
-        AbstractManager<PlayerManager>.GetInstance().PlayerModel.GimmickState = gimmickState;
-        AbstractManager<PlayerManager>.GetInstance().Save();
+        PlayerManager.GetInstance().PlayerModel.GimmickState = gimmickState;
+        PlayerManager.GetInstance().Save();
     }
 
     protected override void SetGimmickState(List<int> gimmickState)
@@ -108,7 +108,7 @@ public class ToggleButtonQuiz_FishRadical : QuizBase
 
         if (isClear)
         {
-            AbstractManager<SoundManager>.GetInstance().PlaySE(SoundManager.eSETable.SE1207, false);
+            SoundManager.GetInstance().PlaySE(SoundManager.eSETable.SE1207);
 
             if (OnClearQuizEvent != null)
             {
@@ -118,7 +118,7 @@ public class ToggleButtonQuiz_FishRadical : QuizBase
         }
         else
         {
-            AbstractManager<SoundManager>.GetInstance().PlayCancel();
+            SoundManager.GetInstance().PlayCancel();
         }
     }
 }

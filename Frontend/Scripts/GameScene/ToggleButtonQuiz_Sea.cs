@@ -38,7 +38,7 @@ public class ToggleButtonQuiz_Sea : QuizBase
 
         judgeButton.ButtonPressedEvent += OnPressedJudgeButton;
 
-        SetGimmickState(AbstractManager<PlayerManager>.GetInstance().PlayerModel.GimmickState);
+        SetGimmickState(PlayerManager.GetInstance().PlayerModel.GimmickState);
     }
 
     public void OnChangeToggle()
@@ -60,8 +60,8 @@ public class ToggleButtonQuiz_Sea : QuizBase
             gimmickState.Add(toggleButtons[i].IsOn ? 1 : 0);
         }
 
-        AbstractManager<PlayerManager>.GetInstance().PlayerModel.GimmickState = gimmickState;
-        AbstractManager<PlayerManager>.GetInstance().Save();
+        PlayerManager.GetInstance().PlayerModel.GimmickState = gimmickState;
+        PlayerManager.GetInstance().Save();
     }
 
     protected override void SetGimmickState(List<int> gimmickState)
@@ -113,7 +113,7 @@ public class ToggleButtonQuiz_Sea : QuizBase
 
         if (isClear)
         {
-            AbstractManager<SoundManager>.GetInstance().PlaySE(SoundManager.eSETable.SE1207, false);
+            SoundManager.GetInstance().PlaySE(SoundManager.eSETable.SE1207);
 
             if (OnClearQuizEvent != null)
             {
@@ -123,7 +123,7 @@ public class ToggleButtonQuiz_Sea : QuizBase
         }
         else
         {
-            AbstractManager<SoundManager>.GetInstance().PlayCancel();
+            SoundManager.GetInstance().PlayCancel();
         }
     }
 }
