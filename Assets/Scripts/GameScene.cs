@@ -83,9 +83,8 @@ public class GameScene : SceneBase {
 	private void SetupQuiz () {
 		int stageNumber = PlayerManager.GetInstance().PlayerModel.ClearedStageCount;
 		stageNumber = Mathf.Clamp(stageNumber, 0, 9);
-		int index = stageNumber;
 
-		quizObject = Object.Instantiate(quizPrefabs[index]) as GameObject;
+		quizObject = Object.Instantiate(quizPrefabs[stageNumber]) as GameObject;
 		quizObject.AdoptedChild(quizRoot);
 		var quizBase = quizObject.GetComponent<QuizBase>();
 		quizBase.OnClearQuizEvent = OnClearQuiz;

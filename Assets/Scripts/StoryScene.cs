@@ -65,9 +65,9 @@ public class StoryScene : SceneBase {
 		this.storyController.PlayScene(storyNum);
 
 		// プレイヤーの再生状態に格納する.
-		var playerModel = PlayerManager.GetInstance();
-		playerModel.PlayerModel.WatchingStoryNum = playerModel.PlayerModel.WatchedStoryCount + 1;
-		playerModel.PlayerModel.IsWatchingStory = true;
+		var playerManager = PlayerManager.GetInstance();
+		playerManager.PlayerModel.WatchingStoryNum = playerManager.PlayerModel.WatchedStoryCount + 1;
+		playerManager.PlayerModel.IsWatchingStory = true;
 		PlayerManager.GetInstance().Save();
 	}
 

@@ -83,7 +83,7 @@ public class FadeController : MonoBehaviour
 		while(elapsedTime < animationTime)
 		{
 			elapsedTime += RealTimeManager.DeltaTime;
-			float rate = (float)elapsedTime / fadeTime;
+			float rate = elapsedTime / fadeTime;
 			color.color.a = rate;
 			yield return 0;
 		}
@@ -130,7 +130,7 @@ public class FadeController : MonoBehaviour
 		while(elapsedTime < animationTime)
 		{
 			elapsedTime += RealTimeManager.DeltaTime;
-			float rate = 1f - (float)elapsedTime / fadeTime;
+			float rate = 1f - elapsedTime / fadeTime;
 			color.color.a = rate;
 			yield return 0;
 		}

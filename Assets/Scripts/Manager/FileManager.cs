@@ -90,8 +90,7 @@ public class FileManager
 			
 		case RuntimePlatform.OSXEditor:
 		case RuntimePlatform.WindowsEditor:
-			string folderPath = Application.dataPath + "/../Save/";
-			rootPath = folderPath;
+			rootPath = Application.dataPath + "/../Save/";
 			if( !Directory.Exists( rootPath )  )
 			{
 				Directory.CreateDirectory( rootPath );
@@ -126,8 +125,7 @@ public class FileManager
 			
 		case RuntimePlatform.OSXEditor:
 		case RuntimePlatform.WindowsEditor:
-			string folderPath = Application.dataPath + "/../Save/Cache/";
-			rootPath = folderPath;
+			rootPath = Application.dataPath + "/../Save/Cache/";
 			if( !Directory.Exists( rootPath ) )
 			{
 				Directory.CreateDirectory( rootPath );

@@ -312,7 +312,7 @@ public class TagGameQuiz : QuizBase
             playerStandingPanel = panel;
 
             // プレイヤーのいるパネルがゴールのパネルで、人魚を救出していればクリア
-            var index = System.Array.IndexOf<TagGameFloorPanel>(floorPanels, playerStandingPanel);
+            var index = System.Array.IndexOf(floorPanels, playerStandingPanel);
             if (index == GoalPanelIndex && isRescueMermaid)
             {
                 isClear = true;
