@@ -33,7 +33,7 @@ public class ClearScene : SceneBase {
 	{
 		base.Hide (finishedEvent);
 		
-		FadeManager.GetInstance().FadeOut(Color.black, 0.3f, () => {
+		FadeManager.GetInstance().FadeOut(Color.black, FadeManager.DefaultFadeTime, () => {
 			// 終了イベント実行.
 			FinishedHide();
 		});

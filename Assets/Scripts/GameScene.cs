@@ -11,7 +11,7 @@ public class GameScene : SceneBase {
 	/// クイズオブジェクトのプレハブ.
 	/// </summary>
 	[SerializeField]
-	private GameObject[] quizPrefabs = new GameObject[10];
+	private GameObject[] quizPrefabs = new GameObject[GameDefine.MaxStageCount];
 
 	/// <summary>
 	/// クイズがインスタンシエイトされる親要素.
@@ -82,7 +82,7 @@ public class GameScene : SceneBase {
 	/// </summary>
 	private void SetupQuiz () {
 		int stageNumber = PlayerManager.GetInstance().PlayerModel.ClearedStageCount;
-		stageNumber = Mathf.Clamp(stageNumber, 0, 9);
+		stageNumber = Mathf.Clamp(stageNumber, 0, GameDefine.MaxStageCount - 1);
 
 		quizObject = Object.Instantiate(quizPrefabs[stageNumber]) as GameObject;
 		quizObject.AdoptedChild(quizRoot);
@@ -247,7 +247,7 @@ public class GameScene : SceneBase {
 		SetupQuiz();
 
 		// フェードイン.
-		FadeManager.GetInstance().FadeIn(Color.black, 0.3f, () => {
+		FadeManager.GetInstance().FadeIn(Color.black, FadeManager.DefaultFadeTime, () => {
 			// 終了イベント実行.
 			FinishedShow();
 		});
@@ -262,7 +262,7 @@ public class GameScene : SceneBase {
 
 		// フェードアウト.
 		if (this.enableFade) {
-			FadeManager.GetInstance().FadeOut(Color.black, 0.3f, () => {
+			FadeManager.GetInstance().FadeOut(Color.black, FadeManager.DefaultFadeTime, () => {
 				// 終了イベント実行.
 				FinishedHide();
 			});

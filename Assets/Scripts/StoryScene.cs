@@ -27,9 +27,9 @@ public class StoryScene : SceneBase {
 		// プレイデータから開始するべきストーリーを選択する.
 		int watchedCount = PlayerManager.GetInstance().PlayerModel.WatchedStoryCount;
 		// ストーリー終端を超えているとき.
-		if(watchedCount >= 11) {
+		if(watchedCount >= GameDefine.MaxStoryCount) {
 			// 最終ストーリーを始める.
-			watchedCount = 10;
+			watchedCount = GameDefine.MaxStoryCount - 1;
 		}
 
 		// ストーリー開始
@@ -90,7 +90,7 @@ public class StoryScene : SceneBase {
 		PlayerManager.GetInstance().Save();
 
 		// ストーリ終了を確認
-		if (PlayerManager.GetInstance().PlayerModel.WatchedStoryCount >= 11) {
+		if (PlayerManager.GetInstance().PlayerModel.WatchedStoryCount >= GameDefine.MaxStoryCount) {
 			// 終了していたらタイトルに戻る
 			SceneManager.GetInstance().ChangeScene(SceneManager.eSceneType.Title);
 		} else {

@@ -121,7 +121,7 @@ public class TitleScene : SceneBase {
 		base.Show (finishedEvent);
 		
 		// フェードイン.
-		FadeManager.GetInstance().FadeIn(Color.black, 0.3f, () => {
+		FadeManager.GetInstance().FadeIn(Color.black, FadeManager.DefaultFadeTime, () => {
 			// 連携アプリをチェックする
 			// すでにインストールされているならば今は出現しない
 			var isInstalledLinkApp = false;
@@ -147,7 +147,7 @@ public class TitleScene : SceneBase {
 		base.Hide (finishedEvent);
 
 		// フェードアウト.
-		FadeManager.GetInstance().FadeOut(Color.black, 0.3f, () => {
+		FadeManager.GetInstance().FadeOut(Color.black, FadeManager.DefaultFadeTime, () => {
 			// 終了イベント実行.
 			FinishedHide();
 		});		

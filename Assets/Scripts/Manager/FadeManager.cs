@@ -33,7 +33,7 @@ public class FadeManager : AbstractManager<FadeManager>
 	
 	public void ResetFadeDepth()
 	{
-		fadeController.FadeCamera.depth = 50f;
+		fadeController.FadeCamera.depth = FadeController.DefaultDepth;
 	}
 	
 	public bool IsFading()
